@@ -1,0 +1,25 @@
+using UnityEngine;
+
+public class DPIGUITexture : MonoBehaviour {
+
+    public float size = 0.05f;
+
+	// Use this for initialization
+	void Start () {
+        GUITexture text = GetComponent<GUITexture>();
+        float width = text.pixelInset.width;
+        float height = text.pixelInset.height;
+
+        float screenRatio = (float)Screen.width / Screen.height;
+        float aspect = (width / height);
+
+        float scaleX = (aspect) * size / screenRatio;
+        float scaleY = (aspect) * size;
+
+        transform.localScale = new Vector3(scaleX, scaleY, 1);
+	}
+	
+	// Update is called once per frame
+	void Update () {
+	}
+}
