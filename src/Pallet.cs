@@ -31,7 +31,12 @@ public class Pallet : MonoBehaviour {
         dropoff,
         approach,
         impatient,
-        pickupStart
+        pickupStart,
+        ARRIVED = damage,
+        WANTS_TO_DROP = dropoff,
+        WAITING = approach,
+        WANTS_TO_MOVE = impatient,
+        PICKED_UP = pickupStart
     };
 
     private float _impationentTimeCount = -1;

@@ -10,6 +10,7 @@ public class TextWithShadow : MonoBehaviour {
 	void Start () {
 		tf = GetComponent<GUIText>();
 		GameObject newObject2 = (GameObject)Instantiate(tf.gameObject, tf.transform.position, tf.transform.rotation);
+		newObject2.GetComponent<TextWithShadow>().enabled = false;
 		newObject2.transform.parent = tf.transform;
 		newObject2.transform.Translate(0, 0, -5);
 		GUIText tfShadow = newObject2.GetComponent<GUIText>();

@@ -1,0 +1,1 @@
+public enum MouseCodeEnum { None, X, Y, ScrollWheel }
