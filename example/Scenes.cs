@@ -102,7 +102,6 @@ public static class Scenes {
 			Vector3 p = new Vector3(i % 2 == 0 ? -0.6f : 0.6f, 0.4f, i < 2 ? 0.9f : -0.9f);
 			GameObject w = Obj("wheelCollider" + i, p, fl.transform, i == 0 ? "wheel_collider" : null);
 			wheels[i] = Add<WheelCollider>(w);
-			wheels[i].radius = 0.4f;
 			Add<WheelAlightment>(Obj("wheelModel" + i, p, fl.transform)).CorrespondingCollider = wheels[i];
 		}
 		fc.SteerLeftWheel = wheels[0];

@@ -4,11 +4,8 @@ using System.Collections.Generic;
 
 namespace UnityEngine
 {
-	public class AudioClip : Object { }
-
 	public class AudioSource : Behaviour
 	{
-		public AudioClip clip;
 		public float volume = 1, pitch = 1;
 		bool _playing;
 		public bool isPlaying { get { return _playing; } }

@@ -15,7 +15,6 @@ namespace UnityEngine
 	public class GUITexture : GUIElement
 	{
 		public Color color = new Color(0.5f, 0.5f, 0.5f, 0.5f);
-		public Texture texture;
 		public Rect pixelInset;
 		// x = position.x * width - scale.x * width / 2 + inset.x, likewise y; size = scale * screen + inset size.
 		public override Rect GetScreenRect()

@@ -58,7 +58,7 @@ namespace UnityEngine
 	// Takes no part in overlaps or raycasts; GetGroundHit answers the hit the host set.
 	public class WheelCollider : Collider
 	{
-		public float radius = 0.5f, rpm, steerAngle, motorTorque, brakeTorque;
+		public float rpm, steerAngle, motorTorque, brakeTorque;
 		public WheelHit? groundHit;
 		public bool GetGroundHit(out WheelHit hit)
 		{
@@ -76,7 +76,7 @@ namespace UnityEngine
 
 	public struct ContactPoint
 	{
-		public Vector3 point, normal;
+		public Vector3 point;
 		public Collider thisCollider, otherCollider;
 	}
 
@@ -84,9 +84,6 @@ namespace UnityEngine
 	{
 		public Vector3 relativeVelocity;
 		public ContactPoint[] contacts;
-		public Collider collider;
-		public GameObject gameObject;
-		public Rigidbody rigidbody;
 	}
 
 	public struct RaycastHit
@@ -95,7 +92,6 @@ namespace UnityEngine
 		public float distance;
 		public Collider collider;
 		public Vector2 lightmapCoord;
-		public Transform transform { get { return collider is null ? null : collider.transform; } }
 	}
 
 	public static class Physics
@@ -146,21 +142,16 @@ namespace UnityEngine
 			if (r is not null && r.gameObject != c.gameObject) r.gameObject.SendMessage(message, arg);
 		}
 
-		// The collision as `me` sees it: one contact in the middle of the overlap, its normal along the
-		// axis of least overlap, pointing from the other box to this one.
+		// The collision as `me` sees it: one contact in the middle of the overlap.
 		static Collision Hit(Collider me, Collider other)
 		{
 			Bounds x = me.bounds, y = other.bounds;
-			Vector3 lo = Vector3.Max(x.min, y.min), hi = Vector3.Min(x.max, y.max), d = hi - lo, c = x.center - y.center, n;
-			if (d.x <= d.y && d.x <= d.z) n = new Vector3(c.x < 0 ? -1 : 1, 0, 0);
-			else if (d.y <= d.z) n = new Vector3(0, c.y < 0 ? -1 : 1, 0);
-			else n = new Vector3(0, 0, c.z < 0 ? -1 : 1);
+			Vector3 lo = Vector3.Max(x.min, y.min), hi = Vector3.Min(x.max, y.max);
 			Rigidbody rm = me.attachedRigidbody, ro = other.attachedRigidbody;
 			return new Collision
 			{
 				relativeVelocity = (rm is null ? Vector3.zero : rm.velocity) - (ro is null ? Vector3.zero : ro.velocity),
-				contacts = new[] { new ContactPoint { point = (lo + hi) * 0.5f, normal = n, thisCollider = me, otherCollider = other } },
-				collider = other, gameObject = other.gameObject, rigidbody = ro
+				contacts = new[] { new ContactPoint { point = (lo + hi) * 0.5f, thisCollider = me, otherCollider = other } }
 			};
 		}
 

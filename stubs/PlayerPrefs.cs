@@ -1,4 +1,4 @@
-// Stand-in for the Unity engine's PlayerPrefs: int, float and string values kept in one text file the host names (one key a line).
+// Stand-in for the Unity engine's PlayerPrefs: int and string values kept in one text file the host names (one key a line).
 using System.Collections.Generic;
 using System.Globalization;
 using System.IO;
@@ -11,7 +11,7 @@ namespace UnityEngine
 		static Dictionary<string, object> _values = new Dictionary<string, object>();
 		static string _file;
 
-		// Lines are "type<TAB>key<TAB>value" with type i, f or s; backslash, tab and line breaks are escaped.
+		// Lines are "type<TAB>key<TAB>value" with type i or s; backslash, tab and line breaks are escaped.
 		public static void UseFile(string path)
 		{
 			_file = path;
@@ -22,9 +22,8 @@ namespace UnityEngine
 				string[] p = line.Split('\t');
 				if (p.Length != 3) continue;
 				string key = Unescape(p[1]), v = Unescape(p[2]);
-				int i; float f;
+				int i;
 				if (p[0] == "i" && int.TryParse(v, NumberStyles.Integer, CultureInfo.InvariantCulture, out i)) _values[key] = i;
-				else if (p[0] == "f" && float.TryParse(v, NumberStyles.Float, CultureInfo.InvariantCulture, out f)) _values[key] = f;
 				else if (p[0] == "s") _values[key] = v;
 			}
 		}
@@ -35,8 +34,8 @@ namespace UnityEngine
 			StringBuilder sb = new StringBuilder();
 			foreach (KeyValuePair<string, object> kv in _values)
 			{
-				string type = kv.Value is int ? "i" : kv.Value is float ? "f" : "s";
-				string v = kv.Value is float ? ((float)kv.Value).ToString("R", CultureInfo.InvariantCulture) : string.Format(CultureInfo.InvariantCulture, "{0}", kv.Value);
+				string type = kv.Value is int ? "i" : "s";
+				string v = string.Format(CultureInfo.InvariantCulture, "{0}", kv.Value);
 				sb.Append(type).Append('\t').Append(Escape(kv.Key)).Append('\t').Append(Escape(v)).Append('\n');
 			}
 			File.WriteAllText(_file, sb.ToString());
@@ -44,10 +43,8 @@ namespace UnityEngine
 
 		public static bool HasKey(string key) { return _values.ContainsKey(key); }
 		public static int GetInt(string key, int defaultValue = 0) { object o; return _values.TryGetValue(key, out o) && o is int ? (int)o : defaultValue; }
-		public static float GetFloat(string key, float defaultValue = 0) { object o; return _values.TryGetValue(key, out o) && o is float ? (float)o : defaultValue; }
 		public static string GetString(string key, string defaultValue = "") { object o; return _values.TryGetValue(key, out o) && o is string ? (string)o : defaultValue; }
 		public static void SetInt(string key, int value) { _values[key] = value; }
-		public static void SetFloat(string key, float value) { _values[key] = value; }
 		public static void SetString(string key, string value) { _values[key] = value ?? ""; }
 
 		static string Escape(string s) { return s.Replace("\\", "\\\\").Replace("\t", "\\t").Replace("\n", "\\n").Replace("\r", "\\r"); }

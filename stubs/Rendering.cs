@@ -36,13 +36,12 @@ namespace UnityEngine
 	public class Material : Object
 	{
 		public Color color = Color.white;
-		public Texture mainTexture;
 		public Vector2 mainTextureOffset;
 		public Material(Shader shader) { name = shader is null ? "Default" : shader.name; }
 		public Material(Material source)
 		{
 			if (source is null) { name = "Default"; return; }
-			name = source.name; color = source.color; mainTexture = source.mainTexture; mainTextureOffset = source.mainTextureOffset;
+			name = source.name; color = source.color; mainTextureOffset = source.mainTextureOffset;
 		}
 	}
 
@@ -116,14 +115,13 @@ namespace UnityEngine
 	{
 		public string text = "";
 		public Color color = Color.white;
-		public float characterSize = 1;
 		// Local size of the text: 0.1 wide per character of the longest line, 0.2 high per line.
 		internal Vector3 Size()
 		{
 			string[] lines = (text ?? "").Split('\n');
 			int n = 0;
 			foreach (string l in lines) n = Math.Max(n, l.Length);
-			return new Vector3(n * 0.1f * characterSize, lines.Length * 0.2f * characterSize, 0);
+			return new Vector3(n * 0.1f, lines.Length * 0.2f, 0);
 		}
 	}
 
