@@ -63,6 +63,7 @@ public class Game : MonoBehaviour {
 	private GameStats _gameStats;
 
 	void Start () {
+		Time.timeScale = 1;
 		// An interstitial needs ads enabled, at least 3 pallets delivered across all games, and
 		// more than 10 seconds since the last one; lastInterstionAt starts at -100, so the first
 		// check passes on time.
@@ -75,7 +76,6 @@ public class Game : MonoBehaviour {
 		_gameStats = new GameStats();
 		_pallets = new List<GameObject>();
 		Application.targetFrameRate = 60;
-		Time.timeScale = 1;
 
 		//param the camera for narrow screens
 		if(Screen.width / (float)Screen.height < 1.4f){
