@@ -95,7 +95,6 @@ public static class Host {
 	// Prints each shown GUIText and TextMesh (name: text) and GUITexture (name: screen rectangle).
 	public static void Show (TextWriter output) {
 		foreach(GameObject go in new List<GameObject>(Engine.sceneObjects)){
-			if(!go || !go.activeInHierarchy) continue;
 			GUIText text = go.GetComponent<GUIText>();
 			if(text && text.enabled) output.WriteLine("text " + go.name + ": " + Escape(text.text));
 			TextMesh mesh = go.GetComponent<TextMesh>();

@@ -172,7 +172,6 @@ namespace UnityEngine
 			if (Time.frameCount < r.frame) return false;
 			if (r.wait is WaitForSeconds) return time + Eps >= r.until;
 			if (r.wait is WWW) return ((WWW)r.wait).isDone;
-			if (r.wait is Coroutine) return ((Coroutine)r.wait).done;
 			return true;
 		}
 		static void Advance(Routine r)
@@ -180,7 +179,7 @@ namespace UnityEngine
 			bool more;
 			try { more = r.e.MoveNext(); }
 			catch (Exception ex) { Console.Error.WriteLine(ex); more = false; }
-			if (!more) { routines.Remove(r); r.handle.done = true; return; }
+			if (!more) { routines.Remove(r); return; }
 			r.wait = r.e.Current;
 			r.frame = Time.frameCount + 1;
 			if (r.wait is WaitForSeconds) r.until = time + ((WaitForSeconds)r.wait).seconds;

@@ -97,8 +97,6 @@ namespace UnityEngine
 		internal List<Component> comps = new List<Component>();
 		internal bool prefab, keep;
 		public Transform transform { get; private set; }
-		// Objects are never deactivated here: true for a live scene object.
-		public bool activeInHierarchy { get { return Engine.Live(this); } }
 
 		public GameObject(string name)
 		{
@@ -200,5 +198,5 @@ namespace UnityEngine
 		internal float seconds;
 		public WaitForSeconds(float seconds) { this.seconds = seconds; }
 	}
-	public sealed class Coroutine : YieldInstruction { internal bool done; }
+	public sealed class Coroutine : YieldInstruction { }
 }
