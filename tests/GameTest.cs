@@ -30,7 +30,7 @@ public abstract class GameTest : IDisposable
 			while (true) {
 				using (TcpClient c = proxy.AcceptTcpClient()) {
 					NetworkStream s = c.GetStream();
-					s.Read(new byte[4096], 0, 4096);
+					s.ReadAtLeast(new byte[4096], 1, false);
 					byte[] answer = Encoding.ASCII.GetBytes("HTTP/1.1 200 OK\r\nContent-Length: 7\r\nConnection: close\r\n\r\ntracked");
 					s.Write(answer, 0, answer.Length);
 				}
