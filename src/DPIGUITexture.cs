@@ -14,7 +14,7 @@ public class DPIGUITexture : MonoBehaviour {
         float aspect = (width / height);
 
         float scaleX = (aspect) * size / screenRatio;
-        float scaleY = (aspect) * size;
+        float scaleY = size;
 
         transform.localScale = new Vector3(scaleX, scaleY, 1);
 	}

@@ -197,6 +197,11 @@ public class InputHandler : MonoBehaviour
                 }
                 _touchBeganAtMap[touch.fingerId] = touchPos;
             }
+            // A finger already down when the handler started has no Began: it counts from here.
+            if(!_touchBeganAtMap.ContainsKey(touch.fingerId))
+            {
+                _touchBeganAtMap[touch.fingerId] = touchPos;
+            }
             Vector2 touchBeganAt = _touchBeganAtMap[touch.fingerId];
             if (brakeBtn.HitTest(touchBeganAt) && brakeBtn.HitTest(touchPos))
             {

@@ -77,7 +77,7 @@ public class Joystick3D : MonoBehaviour {
                     handleInputPoint(touch.position, (touch.phase == TouchPhase.Began), touch.fingerId);
                 }
 
-                if (touch.phase == TouchPhase.Ended && touch.fingerId == _inputID)
+                if ((touch.phase == TouchPhase.Ended || touch.phase == TouchPhase.Canceled) && touch.fingerId == _inputID)
                 {
                     _inputID = -1;
                 }

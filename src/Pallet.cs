@@ -95,13 +95,17 @@ public class Pallet : MonoBehaviour {
             }
         }
     }
+    // Cleared once a physics step, before its stay callbacks, so a contact other than the fork can't clear it.
+    void FixedUpdate()
+    {
+        isOnFork = false;
+    }
     /// <summary>
     /// Raises the collision stay event.
     /// </summary>
     /// <param name="collision">Collision.</param>
     void OnCollisionStay(Collision collision)
     {
-        isOnFork = false;
         foreach(ContactPoint point in collision.contacts)
         {
             if(point.otherCollider.gameObject.tag == "fork")

@@ -59,6 +59,7 @@ namespace UnityEngine
 				double dt = Time.timeScale / 60.0;
 				Time.deltaTime = (float)dt; time += dt; Time.frameCount++;
 				Input.Snapshot();
+				Each("FixedUpdate");
 				Physics.Pass();
 				foreach (MonoBehaviour mb in behaviours.ToArray())
 					if (!mb.started && mb.awake && mb.enabled && Live(mb)) { mb.started = true; Call(mb, "Start"); }

@@ -12,7 +12,7 @@ namespace UnityEngine
 		UpArrow = 273, DownArrow, RightArrow, LeftArrow
 	}
 
-	public enum TouchPhase { Began, Moved, Stationary, Ended }
+	public enum TouchPhase { Began, Moved, Stationary, Ended, Canceled }
 
 	public struct Touch
 	{

@@ -245,7 +245,7 @@ public class DrivingTests : GameTest
 		Assert.Equal((0f, 40f, 1280f, 640f), (r.x, r.y, r.width, r.height));
 		Vector3 s = GameObject.Find("logo").transform.localScale;
 		Near(0.1f / (1280f / 720), s.x, 1e-5f);
-		Near(0.1f, s.y, 1e-5f);
+		Near(0.05f, s.y, 1e-5f);
 		Run("5");
 		GUIText h = Get<GUIText>("hintText");
 		GameObject sh = Assert.Single(Engine.sceneObjects.FindAll(g => g.name.StartsWith("hintText(")));
