@@ -14,10 +14,10 @@ namespace AssemblyCSharp
 			return list;
 		}
 		public static GUIText MakeShadow(GUIText text, Font shadowFont) {
-			GameObject newObject2 = (GameObject)Instantiate(text.gameObject, text.transform.position, text.transform.rotation);
-			newObject2.transform.parent = text.transform;
-			newObject2.transform.Translate(0, 0, -5);
-			GUIText tfShadow = newObject2.GetComponent<GUIText>();
+			GameObject shadowObject = (GameObject)Instantiate(text.gameObject, text.transform.position, text.transform.rotation);
+			shadowObject.transform.parent = text.transform;
+			shadowObject.transform.Translate(0, 0, -5);
+			GUIText tfShadow = shadowObject.GetComponent<GUIText>();
 			Vector2 pos = tfShadow.pixelOffset;
 			pos.x += 2;
 			pos.y -= 2;
