@@ -65,12 +65,12 @@ public class Game : MonoBehaviour {
 	void Start () {
 		Time.timeScale = 1;
 		// An interstitial needs ads enabled, at least 3 pallets delivered across all games, and
-		// more than 10 seconds since the last one; lastInterstionAt starts at -100, so the first
+		// more than 10 seconds since the last one; lastInterstitialAt starts at -100, so the first
 		// check passes on time.
 		if (GlobalGameObject.useHeyZap &&
 			Persistent.getInstance().getGlobalPalletDelivered() >= 3 &&
-			Time.time - GlobalGameObject.lastInterstionAt > 10 ) {
-			StartCoroutine(showInterstition());
+			Time.time - GlobalGameObject.lastInterstitialAt > 10 ) {
+			StartCoroutine(showInterstitial());
 		}
 		_gameTick = 0;
 		_gameStats = new GameStats();
@@ -128,12 +128,12 @@ public class Game : MonoBehaviour {
 		}
 	}
 	
-	IEnumerator showInterstition(){
+	IEnumerator showInterstitial(){
 		// WaitForSeconds runs on scaled time, so at 0.1 the 2 seconds below last about 20 real
 		// seconds before normal speed returns.
 		Time.timeScale = 0.1f;
 		HZInterstitialAd.show("default");
-		GlobalGameObject.lastInterstionAt = Time.time;
+		GlobalGameObject.lastInterstitialAt = Time.time;
 		yield return new WaitForSeconds(2f);
 		Time.timeScale = 1f;
 	}

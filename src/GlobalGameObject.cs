@@ -13,12 +13,12 @@ public class GlobalGameObject : MonoBehaviour {
 	public AudioSource backgroundMusic;
 
 	/// <summary>
-	/// Static settings read by other scripts; lastInterstionAt starts far in the past so the first
+	/// Static settings read by other scripts; lastInterstitialAt starts far in the past so the first
 	/// interstitial is not held back.
 	/// </summary>
 	public static bool showRateButton = true;
 	public static bool useHeyZap = true;
-	public static float lastInterstionAt = -100;
+	public static float lastInterstitialAt = -100;
 	void Start(){
 		GameObject[] objs = GameObject.FindGameObjectsWithTag("GlobalGameObject");
 		bool keep = true;

@@ -44,7 +44,7 @@ public abstract class GameTest : IDisposable
 		Console.SetOut(log);
 		Console.SetError(errors);
 		Persistent.isSandboxGame = false;
-		GlobalGameObject.lastInterstionAt = -100;
+		GlobalGameObject.lastInterstitialAt = -100;
 		Restart();
 	}
 
