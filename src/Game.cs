@@ -117,10 +117,9 @@ public class Game : MonoBehaviour {
 		// Unity's object test is false both for null and for a destroyed pallet.
 		if(_wantedPallet){
 			Pallet palletComponent = _wantedPallet.GetComponent<Pallet>();
-			float tosof = palletComponent.getTimeSinceOnFork();
 			// The arrow points at the pallet's exit while getTimeSinceOnFork is under one second,
 			// and at the pallet itself otherwise.
-			if(tosof < 1f){
+			if(palletComponent.getTimeSinceOnFork() < 1f){
 				wantedPalletDirectionIndicator.LookAt(palletComponent.getWantedExit().transform);
 			} else {
 				wantedPalletDirectionIndicator.LookAt(_wantedPallet.transform);
