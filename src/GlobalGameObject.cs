@@ -29,7 +29,6 @@ public class GlobalGameObject : MonoBehaviour {
 			if(objs[i] == gameObject){
 				keep = false;
 			}
-			Destroy(objs[i]);
 		}
 
 		if(keep){
