@@ -24,11 +24,11 @@ public class Helper
 	}
 	
 	public static bool isLargeScreen(){
-		float screenSizPixels = getScreenSizePixels();
+		float screenSizePixels = getScreenSizePixels();
 		float screenSizeInches = getScreenSizeInches();
 		// A screen counts as large when it is over 8 inches with a dpi above 5, or over 1500
 		// pixels diagonally in any case.
-		return (screenSizeInches > 8 && Screen.dpi > 5) || (screenSizPixels > 1500);
+		return (screenSizeInches > 8 && Screen.dpi > 5) || (screenSizePixels > 1500);
 	}
 	
 	public static string formatLargeNumber(int number){

@@ -22,11 +22,11 @@ public class Joystick3D : MonoBehaviour {
 	void Start () {
         _useTouch = Input.multiTouchEnabled;
 
-        float despireSize = 1.0f;
+        float desiredSize = 1.0f;
 
         if (Helper.isLargeScreen())
         {
-            despireSize = 0.7f;
+            desiredSize = 0.7f;
 
             float multip = (JoystickModelParent.position.y > 0) ? -1 : 1;
 
@@ -34,10 +34,10 @@ public class Joystick3D : MonoBehaviour {
         }
 
 
-        float despireScale = 1f;
-        JoystickModel.localScale = new Vector3(despireScale * despireSize, despireScale * despireSize, despireScale * despireSize);
-        MaxMovement *= despireSize;
-        RotationMultip /= despireSize;
+        float desiredScale = 1f;
+        JoystickModel.localScale = new Vector3(desiredScale * desiredSize, desiredScale * desiredSize, desiredScale * desiredSize);
+        MaxMovement *= desiredSize;
+        RotationMultip /= desiredSize;
 
         float screenRatio = (float)Screen.width / Screen.height;
 

@@ -39,10 +39,10 @@ public class Pallet : MonoBehaviour {
         PICKED_UP = pickupStart
     };
 
-    private float _impationentTimeCount = -1;
+    private float _impatientTimeCount = -1;
     private string _palletID = "not_set";
     private int _status = -1;
-    private int _numApprochingSpeeches;
+    private int _numApproachingSpeeches;
     private float _lastSpeechAt = -15f;
     public float timeSinceOnFork = 999f;
     private int _palletType = 0;
@@ -117,9 +117,9 @@ public class Pallet : MonoBehaviour {
                         invokeSpeech(SpeechType.pickupStart, 0.1f);
                     }
                 }
-                if(_impationentTimeCount < 0)
+                if(_impatientTimeCount < 0)
                 {
-                    _impationentTimeCount = 1;
+                    _impatientTimeCount = 1;
                 }
                 isOnFork = true;
                 timeSinceOnFork = 0;
@@ -213,22 +213,22 @@ public class Pallet : MonoBehaviour {
             timeSinceOnFork += Time.deltaTime;
         }
         age += Time.deltaTime;
-        if (_impationentTimeCount > 0 && timeSinceOnFork < 1)
+        if (_impatientTimeCount > 0 && timeSinceOnFork < 1)
         {
-            _impationentTimeCount += Time.deltaTime;
-            if(_impationentTimeCount > MIN_STORAGE_TIME)
+            _impatientTimeCount += Time.deltaTime;
+            if(_impatientTimeCount > MIN_STORAGE_TIME)
             {
                 invokeSpeech(SpeechType.impatient, 0.25f);
-                _impationentTimeCount = 0;
+                _impatientTimeCount = 0;
             }
         }
-        if (_numApprochingSpeeches < 1)
+        if (_numApproachingSpeeches < 1)
         {
             float dist = (_forklift.transform.position - transform.position).sqrMagnitude;
             if (dist < 16f)
             {
                 invokeSpeech(SpeechType.approach, 0.1f);
-                _numApprochingSpeeches++;
+                _numApproachingSpeeches++;
             }
         }
         if(transform.up.y < 0.1f)
