@@ -42,13 +42,13 @@ public class ControlWheel : MonoBehaviour {
         }
 
         var t = steeringWheelModel.parent.transform.localPosition;
-        float p = (float)Screen.width / (float)Screen.height;
+        float screenRatio = (float)Screen.width / Screen.height;
         print(Screen.width + "/" + Screen.height);
-        print(p);
-        // For a 16:9 screen p is about 1.78, giving x = -0.87 and y = -0.23; a large screen pushes
+        print(screenRatio);
+        // For a 16:9 screen the ratio is about 1.78, giving x = -0.87 and y = -0.23; a large screen pushes
         // these out by 1.14 and shrinks the wheel to 0.7.
-        t.x = -p * 0.49f * spaceY;
-        t.y = -p * 0.13f * spaceY;
+        t.x = -screenRatio * 0.49f * spaceY;
+        t.y = -screenRatio * 0.13f * spaceY;
         steeringWheelModel.parent.transform.localPosition = t;
         steeringWheelModel.parent.transform.localScale = new Vector3(scale, scale, scale);
 

@@ -6,9 +6,9 @@ public class DPIGUITexture : MonoBehaviour {
 
 	// Use this for initialization
 	void Start () {
-        GUITexture text = GetComponent<GUITexture>();
-        float width = text.pixelInset.width;
-        float height = text.pixelInset.height;
+        GUITexture texture = GetComponent<GUITexture>();
+        float width = texture.pixelInset.width;
+        float height = texture.pixelInset.height;
 
         float screenRatio = (float)Screen.width / Screen.height;
         float aspect = (width / height);
