@@ -31,12 +31,7 @@ public class Pallet : MonoBehaviour {
         dropoff,
         approach,
         impatient,
-        pickupStart,
-        ARRIVED = damage,
-        WANTS_TO_DROP = dropoff,
-        WAITING = approach,
-        WANTS_TO_MOVE = impatient,
-        PICKED_UP = pickupStart
+        pickupStart
     };
 
     private float _impatientTimeCount = -1;
